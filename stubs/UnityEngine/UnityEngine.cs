@@ -174,6 +174,8 @@ namespace UnityEngine {
 		static Dictionary<string, string> values = new Dictionary<string, string>();
 
 		public static void SetString(string key, string value) { values[key] = value; }
+
+		public static string GetString(string key) { return values.GetValueOrDefault(key, ""); }
 	}
 
 	public class WWWForm {
