@@ -37,7 +37,7 @@ public class PKSceneCode : MonoBehaviour {
 		// XPKtest reads myoptions[0] and myoptions[1], so it only starts when GenItems has
 		// produced an item.
 		if (xxx.GenItems(true,1)) 
-			StartCoroutine(XPKtest());
+			StartCoroutine("XPKtest");
 
 		// The O and X buttons restore this same 18-second window.
 		pubvar.timeRemaining=18;
@@ -191,8 +191,9 @@ public class PKSceneCode : MonoBehaviour {
 	}
 	
 	private void modifyoxs () {
+		StopCoroutine("XPKtest");
 		if (xxx.GenItems(true,1)) 
-			StartCoroutine(XPKtest());
+			StartCoroutine("XPKtest");
 		else 
 			pubvar.xEnd	= true;
 	}

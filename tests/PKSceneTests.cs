@@ -50,6 +50,9 @@ public class PKSceneTests {
 		Assert.Contains("* sound " + pubvar.mydic.fn[w], s[4]);
 		Assert.Contains("* sound " + pubvar.mydic.fn[w], s[5]);
 		Assert.Equal("* scene selecttestScene", s[6].Trim());
+		s = Play("PKSceneCode HHFtimer", "wait 3", "click O mark", "wait 4.5", "wait 1");
+		Assert.DoesNotContain("* sound plsAnswer", s[3]);
+		Assert.Contains("* sound plsAnswer", s[4]);
 	}
 
 	[Fact]

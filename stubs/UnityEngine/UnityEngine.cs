@@ -32,6 +32,17 @@ namespace UnityEngine {
 			return r;
 		}
 
+		public object StartCoroutine(string methodName) {
+			Routine r = (Routine)StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+			r.owner = this;
+			r.name = methodName;
+			return r;
+		}
+
+		public void StopCoroutine(string methodName) {
+			gameObject.routines.RemoveAll(r => r.owner == this && r.name == methodName);
+		}
+
 		public static void Destroy(Object o) {
 			if (o is Component c)
 				c.gameObject.components.Remove(c);
@@ -41,6 +52,8 @@ namespace UnityEngine {
 	class Routine {
 		public IEnumerator it;
 		public float due;
+		public MonoBehaviour owner;
+		public string name;
 
 		public bool Step() {
 			if (!it.MoveNext())
