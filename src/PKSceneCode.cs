@@ -36,7 +36,7 @@ public class PKSceneCode : MonoBehaviour {
 		pubvar.xEnd=false;
 		// XPKtest reads myoptions[0] and myoptions[1], so it only starts when GenItems has
 		// produced an item.
-		if (xxx.GenItems(true,1)) 
+		if (xxx.GenItems(true,testnum)) 
 			StartCoroutine("XPKtest");
 
 		// The O and X buttons restore this same 18-second window.
@@ -192,7 +192,7 @@ public class PKSceneCode : MonoBehaviour {
 	
 	private void modifyoxs () {
 		StopCoroutine("XPKtest");
-		if (xxx.GenItems(true,1)) 
+		if (xxx.GenItems(true,testnum)) 
 			StartCoroutine("XPKtest");
 		else 
 			pubvar.xEnd	= true;
