@@ -22,7 +22,6 @@ public class HHFtimer : MonoBehaviour {
 		// Example: 75.4 seconds gives 1 minute and 15 seconds, shown as "01:15".
 		int xm = (int)(timenum/60);
 		int xs = (int)(timenum%60);
-		string resstr = xm.ToString("00") + ":" + xs.ToString("00");
-		return resstr;
+		return xm.ToString("00") + ":" + xs.ToString("00");
 	}
 }

@@ -199,10 +199,9 @@ public class PKSceneCode : MonoBehaviour {
 	}
 	
 	private IEnumerator PlaySingleSound(int whx) {
-		AudioSource yaudio = GetComponent<AudioSource>();
 		// A new AudioSource is added for each play, so overlapping sounds do not cut each other
 		// off. Each one is destroyed after its clip ends.
-		yaudio = (AudioSource)gameObject.AddComponent("AudioSource");
+		AudioSource yaudio = (AudioSource)gameObject.AddComponent("AudioSource");
 		//set file url
 		string soundFile = pubvar.mydic.fn[pubvar.myoptions[whx]];
 		// The clip must exist under Resources/voices, because its length sets the wait.
@@ -213,8 +212,7 @@ public class PKSceneCode : MonoBehaviour {
 	}
 	
 	private IEnumerator PlayOtherSound(string fnx) {
-		AudioSource yaudio = GetComponent<AudioSource>();
-		yaudio = (AudioSource)gameObject.AddComponent("AudioSource");
+		AudioSource yaudio = (AudioSource)gameObject.AddComponent("AudioSource");
 		//set file url
 		yaudio.clip = (AudioClip)Resources.Load(fnx);
 		yaudio.Play();	//Play the sound (whose url was set in the code)

@@ -141,10 +141,9 @@ public class RegScene : MonoBehaviour {
 		if(www.error != null) {
 			pubvar.myMsg = pubvar.StrTable[71];
 		} else {
-			string tmp = www.text;
 			// Only the first character of the reply is examined. A leading '-' selects message 82,
 			// anything else selects message 81.
-			if(tmp[0]=='-') {
+			if(www.text[0]=='-') {
 				pubvar.myMsg = pubvar.StrTable[82];
 			} else {
 				pubvar.myMsg = pubvar.StrTable[81];

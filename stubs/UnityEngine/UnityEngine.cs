@@ -16,10 +16,6 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		public GameObject gameObject;
-
-		public T GetComponent<T>() where T : Component {
-			return (T)gameObject.components.Find(c => c is T);
-		}
 	}
 
 	public class Behaviour : Component {}
