@@ -13,18 +13,18 @@ public class PKSceneCode : MonoBehaviour {
 	public GUISkin testGUIskin;
 	public Texture2D btnTexture;	// Reverse speaker button image
 	
-	private pubvar xxx= new pubvar();
+	private pubvar myPubvar= new pubvar();
 	private HHFtimer myTimer = new HHFtimer();
 	private GUIStyle guiStyle = new GUIStyle();
 	private GUIStyle guiStyle2 = new GUIStyle();
 	private int testnum = 1;	//PK test item = S#2
-	private string xy1, xy2, xy3;
+	private string leaveText, statusText;
 	
 	private int ContNum;
 	
 	void Start () {
 		pubvar.myScreenW = Screen.width;
-		xxx.AdjScale();
+		myPubvar.AdjScale();
 
 		// The item index and the three counters in column testnum are reset before the first item
 		// is generated.
@@ -36,7 +36,7 @@ public class PKSceneCode : MonoBehaviour {
 		pubvar.xEnd=false;
 		// XPKtest reads myoptions[0] and myoptions[1], so it only starts when GenItems has
 		// produced an item.
-		if (xxx.GenItems(true,testnum)) 
+		if (myPubvar.GenItems(true,testnum)) 
 			StartCoroutine("XPKtest");
 
 		// The O and X buttons restore this same 18-second window.
@@ -56,10 +56,10 @@ public class PKSceneCode : MonoBehaviour {
 		// The countdown text appears only in the last 11 seconds. Below 0.01 it switches to the
 		// end text.
 		if (pubvar.timeRemaining>0 & pubvar.timeRemaining<=11) {
-			xy3 =  pubvar.StrTable[149] + myTimer.timeStr(pubvar.timeRemaining);
+			statusText =  pubvar.StrTable[149] + myTimer.timeStr(pubvar.timeRemaining);
 		}
 		if (pubvar.timeRemaining < 0.01) {
-			xy3 =  pubvar.StrTable[150];
+			statusText =  pubvar.StrTable[150];
 		}
 	}
 
@@ -96,12 +96,12 @@ public class PKSceneCode : MonoBehaviour {
 		guiStyle.wordWrap = false;
 		
 		if (GUI.Button(new Rect(pubvar.deltaW+pubvar.baseW-130, 5, 120,40), pubvar.StrTable[140])) {
-			xxx.ResetAllmyWin(0);
+			myPubvar.ResetAllmyWin(0);
 		}
 		
 		guiStyle.fontSize = 48;
 		guiStyle.normal.textColor = pubvar.mycolor6;
-		GUI.Label(new Rect(pubvar.deltaW, 450, pubvar.baseW/2, 50), xy3, guiStyle);
+		GUI.Label(new Rect(pubvar.deltaW, 450, pubvar.baseW/2, 50), statusText, guiStyle);
 
 		// GUIStyle is a reference type, so these settings change the skin's own text field style.
 		guiStyle2 = GUI.skin.textField;
@@ -119,7 +119,7 @@ public class PKSceneCode : MonoBehaviour {
 		guiStyle2.alignment = TextAnchor.MiddleCenter;
 
 		if (GUI.Button (new Rect(pubvar.deltaW+pubvar.baseW/2+5, 510, pubvar.baseW/4-5, 50), "O" + pubvar.StrTable[54], guiStyle2)) {
-			xy3 = string.Empty;
+			statusText = string.Empty;
 			// O adds to the streak and X resets it to zero.
 			ContNum++;
 			pubvar.timeRemaining=18;
@@ -129,7 +129,7 @@ public class PKSceneCode : MonoBehaviour {
 				modifyoxs();
 		}
 		if (GUI.Button (new Rect(pubvar.deltaW+3*pubvar.baseW/4+5, 510, pubvar.baseW/4-5, 50), "X" + pubvar.StrTable[54], guiStyle2)) {
-			xy3 = string.Empty;
+			statusText = string.Empty;
 			ContNum=0;
 			pubvar.timeRemaining=18;
 			if (!pubvar.xEnd) 
@@ -137,7 +137,7 @@ public class PKSceneCode : MonoBehaviour {
 		}
 		//Skip to Next word when there is no knowledge about the speaking.
 		if (GUI.Button (new Rect(pubvar.deltaW+5, 510, pubvar.baseW/2-5, 50), pubvar.StrTable[144], guiStyle2)) {
-			xy3 =  pubvar.StrTable[145];
+			statusText =  pubvar.StrTable[145];
 			//Show the specified word
 			pubvar.xtarget = pubvar.xoopt1;
 		}
@@ -145,14 +145,14 @@ public class PKSceneCode : MonoBehaviour {
 		GUI.Label(new Rect(pubvar.deltaW+pubvar.baseW/2, 450, pubvar.baseW/2, 50), pubvar.StrTable[146] + pubvar.xitem + pubvar.StrTable[40] + pubvar.StrTable[147] + ContNum + pubvar.StrTable[148], guiStyle);
 
 		if (!pubvar.xEnd) {
-			// xy2 is assigned only while the test is running. After the end it keeps its last
+			// leaveText is assigned only while the test is running. After the end it keeps its last
 			// value.
-			xy2 = pubvar.StrTable[41];
+			leaveText = pubvar.StrTable[41];
 		}
 		
-		xxx.myDrawWin ();
+		myPubvar.myDrawWin ();
 
-		if (GUI.Button (new Rect(pubvar.deltaW+5, 640, pubvar.baseW/2-5, 50), xy2, guiStyle2)) {
+		if (GUI.Button (new Rect(pubvar.deltaW+5, 640, pubvar.baseW/2-5, 50), leaveText, guiStyle2)) {
 			Application.LoadLevel("selecttestScene");
 		}
 
@@ -170,7 +170,7 @@ public class PKSceneCode : MonoBehaviour {
 		pubvar.mypick.myopt1num[pubvar.xitem] =  pubvar.myoptions[1];	//v3.0 retest
 		pubvar.mypick.myopt1[pubvar.xitem] =  pubvar.xoopt1;	//v3.0
 		
-		xxx.myCloseWin();
+		myPubvar.myCloseWin();
 
 		StartCoroutine(PlaySingleSound(0));
 		// Sequence: the word plays twice, then the prompt, then the clock. That is 19 seconds of
@@ -180,30 +180,30 @@ public class PKSceneCode : MonoBehaviour {
 		yield return new WaitForSeconds(3);
 	
 		StartCoroutine(PlayOtherSound("plsAnswer"));
-		xy3 = pubvar.StrTable[149];
+		statusText = pubvar.StrTable[149];
 		yield return new WaitForSeconds(2);
 
 		StartCoroutine(PlayOtherSound("countdownclock"));
 		yield return new WaitForSeconds(12);
 
 		StartCoroutine(PlayOtherSound("StopAnswering"));
-		xy3 = pubvar.StrTable[150];
+		statusText = pubvar.StrTable[150];
 	}
 	
 	private void modifyoxs () {
 		StopCoroutine("XPKtest");
-		if (xxx.GenItems(true,testnum)) 
+		if (myPubvar.GenItems(true,testnum)) 
 			StartCoroutine("XPKtest");
 		else 
 			pubvar.xEnd	= true;
 	}
 	
-	private IEnumerator PlaySingleSound(int whx) {
+	private IEnumerator PlaySingleSound(int optionIndex) {
 		// A new AudioSource is added for each play, so overlapping sounds do not cut each other
 		// off. Each one is destroyed after its clip ends.
 		AudioSource yaudio = (AudioSource)gameObject.AddComponent("AudioSource");
 		//set file url
-		string soundFile = pubvar.mydic.fn[pubvar.myoptions[whx]];
+		string soundFile = pubvar.mydic.fn[pubvar.myoptions[optionIndex]];
 		// The clip must exist under Resources/voices, because its length sets the wait.
 		yaudio.clip = (AudioClip)Resources.Load("voices/" + soundFile);
 		yaudio.Play();	//Play the sound (whose url was set in the code)
@@ -211,10 +211,10 @@ public class PKSceneCode : MonoBehaviour {
 		Destroy(yaudio);
 	}
 	
-	private IEnumerator PlayOtherSound(string fnx) {
+	private IEnumerator PlayOtherSound(string clipName) {
 		AudioSource yaudio = (AudioSource)gameObject.AddComponent("AudioSource");
 		//set file url
-		yaudio.clip = (AudioClip)Resources.Load(fnx);
+		yaudio.clip = (AudioClip)Resources.Load(clipName);
 		yaudio.Play();	//Play the sound (whose url was set in the code)
 		yield return new WaitForSeconds(yaudio.clip.length);
 		Destroy(yaudio);

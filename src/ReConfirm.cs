@@ -10,8 +10,8 @@ public class ReConfirm : MonoBehaviour {
 	public Texture2D specIcon;
 	public Texture2D p2Texture;
 
-	private pubvar xxx= new pubvar();
-	private FinalScoreCode xxxFS= new FinalScoreCode();
+	private pubvar myPubvar= new pubvar();
+	private FinalScoreCode myFinalScore= new FinalScoreCode();
 	private GUIStyle guiStyle = new GUIStyle();
 	private GUIStyle guiSty2 = new GUIStyle();
 	private GUIStyle guiSty3 = new GUIStyle();
@@ -21,14 +21,14 @@ public class ReConfirm : MonoBehaviour {
 
 	void Start () {
 		pubvar.myScreenW = Screen.width;
-		xxx.AdjScale();
+		myPubvar.AdjScale();
 
 		mychkbox=false;
 		mychkbox2=false;
 
 		// LastScoreStr is rebuilt on every OnGUI pass, so score values set by this coroutine
 		// appear without an extra refresh.
-		StartCoroutine(xxxFS.getLastScore());
+		StartCoroutine(myFinalScore.getLastScore());
 
 	}
 

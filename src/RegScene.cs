@@ -10,14 +10,14 @@ public class RegScene : MonoBehaviour {
 	public GUISkin testGUIskin;
 	public string stringOfKeyin;
 
-	private pubvar xxx= new pubvar();
+	private pubvar myPubvar= new pubvar();
 	private string swCode;
 	private GUIStyle guiStyle = new GUIStyle();
 	private GUIStyle guiStyle2 = new GUIStyle();
 	private GUIStyle guiStyle3 = new GUIStyle();
 
 	void Start () {
-		xxx.AdjScale();
+		myPubvar.AdjScale();
 		pubvar.myMsg=pubvar.StrTable[78];
 	}
 

@@ -10,7 +10,7 @@ public class UserAgree : MonoBehaviour {
 	public Texture2D specIcon;
 	public Texture2D p2Texture;
 
-	private pubvar xxx= new pubvar();
+	private pubvar myPubvar= new pubvar();
 	private GUIStyle guiStyle = new GUIStyle();
 	private GUIStyle guiSty2 = new GUIStyle();
 	private GUIStyle guiSty3 = new GUIStyle();
@@ -19,7 +19,7 @@ public class UserAgree : MonoBehaviour {
 
 	void Start () {
 		pubvar.myScreenW = Screen.width;
-		xxx.AdjScale();
+		myPubvar.AdjScale();
 		
 		mychkbox=false;
 		guiStyle.wordWrap = false;
